@@ -122,7 +122,7 @@ public class RPC_Damage : MonoBehaviour {
 		Debug.Log("Respawn_Player============0");
 		yield return new WaitForSeconds(0.8f);
 
-		Set_ExtraShaders_Dissolve(false);
+		Set_ExtraShaders_Dissolve(true);
 
 		// 조작
 		if(ScenePhotonView.isMine) {

@@ -36,14 +36,12 @@ public class Ragdoll_Player : MonoBehaviour
     [RPC]
     void Set_Ragdoll_Texture(int playerID,int texture)
     {
-        // Only the first PhotonView found for that owner is retextured, because of the break.
         PhotonView[] go = FindObjectsOfType(typeof(PhotonView)) as PhotonView[];
         for (int i = 0; i < go.Length; i++)
         {
             if (go[i].ownerId == playerID)
             {
                 go[i].BroadcastMessage("Set_ChangeTexture", texture, SendMessageOptions.DontRequireReceiver);
-                break;
             }
         }
     }

@@ -4,6 +4,8 @@ using System.Collections;
 [System.Serializable]
 public class PingTest : MonoBehaviour
 {
+	public string address = "203.0.113.10";
+
 	public PingTest ()
 	{
 	}
@@ -15,7 +17,7 @@ public class PingTest : MonoBehaviour
 
 	public virtual IEnumerator PingGoogle ()
 	{
-		Ping googPing = new Ping ("203.0.113.10");
+		Ping googPing = new Ping (address);
 		while (!googPing.isDone)
 			yield return null;
 		Debug.Log (googPing.time);

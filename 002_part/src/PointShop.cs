@@ -71,6 +71,7 @@ public class PointShop : MonoBehaviour{
 	public virtual void  Buy_Point ( int _buy_number  ){
 		
 		buy_number = _buy_number;		
+		Unibiller.initiatePurchase(items[_buy_number]);
 
 	}
 

@@ -8,7 +8,8 @@ public enum CharacterState {
 	Attack,
 	Death,
 	Walking,
-	Eating
+	Eating,
+	howl
 }
 
 [System.Serializable]

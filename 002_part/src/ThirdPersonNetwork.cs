@@ -169,7 +169,7 @@ public class ThirdPersonNetwork : Photon.MonoBehaviour
 					attackEffect_flag = true; //이펙트 처리가 가능하도록 플래그 변경
 					int random = Random.Range(0,4);
 					if(random>=4)random=3;
-					playerSound.SetAudioPlay2(random,false,1.0f); //타격사운드 넣어줌
+					playerSound.SetAudioPlay2(random,false,1); //타격사운드 넣어줌
 				}
 				animation.CrossFade(controllerScript.attackAnimation_a[attack_animation_cur].name);
 				

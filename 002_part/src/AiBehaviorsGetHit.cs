@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AiBehaviorsGetHit : MonoBehaviour {
+	public float HPmax;
+	public float health;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Characters_Status : MonoBehaviour {
+	public float hpmax;
+	public float hp;
+}
