@@ -125,6 +125,7 @@ public class PlayerTests : GameTest {
 		Assert.Contains("vibrator.vibrate(80)", AndroidJavaObject.calls);
 
 		Hit(other, 60);
+		Hit(other, 60);
 		Assert.Equal(1, PlayerPrefs.GetInt("DEATH_COUNT"));
 		Assert.Equal(1, PlayerPrefs.GetInt("TOTAL_DEATHCOUNT"));
 		Assert.All(player.GetComponentsInChildren<SkinnedMeshRenderer>(), r => Assert.False(r.enabled));
@@ -217,18 +218,14 @@ public class PlayerTests : GameTest {
 	}
 
 	[Fact]
-	public void Hunting_restores_hunger_and_heals () {
+	public void Hunting_restores_hunger_by_prey_up_to_1000_and_heals_10_up_to_max () {
 		var controller = Controller(Game.Play());
-		controller.hungry = 500;
+		controller.hungry = 990;
 		controller.hp = 50;
-		controller.Hunting(Prey("Boar"));
-		Assert.Equal(545f, controller.hungry);
+		controller.Hunting(Prey("Cow"));
+		Assert.Equal(1000f, controller.hungry);
 		Assert.Equal(60f, controller.hp);
-	}
 
-	[Fact]
-	public void Hunting_table_gives_hunger_by_prey_capped_at_1000_and_heals_up_to_max () {
-		var controller = Controller(Game.Play());
 		var table = new[] { ("Chicken", 15), ("Chicken_Black", 15), ("Chicken_BW", 15), ("Chicken_TwoTone", 15), ("Chicken_WHITE", 15),
 			("Rabbit_Brown", 30), ("Rabbit_White", 30), ("Boar", 45), ("Sheep", 60), ("Stag", 75), ("Horse", 90), ("Cow", 90), ("Fox", 0) };
 		foreach (var (prey, gain) in table) {
@@ -236,10 +233,6 @@ public class PlayerTests : GameTest {
 			controller.Hunting(Prey(prey));
 			Assert.Equal(gain, controller.hungry);
 		}
-		controller.hungry = 990;
-		controller.hp = 95;
-		controller.Hunting(Prey("Cow"));
-		Assert.Equal(1000f, controller.hungry);
 		Assert.Equal(100f, controller.hp);
 	}
 
