@@ -12,8 +12,8 @@ public static class Game {
 		Engine.Scene("Default", () => new GameObject("Default").AddComponent<Default>());
 		Engine.Scene("GroupFight_Scene_Main", BuildMain);
 		for (int i = 1; i <= 20; i++) {
-			Engine.Asset("female_v1_" + i, new Texture2D(4, 4) { name = "female_v1_" + i });
-			Engine.Asset("female_add_" + i, new Texture2D(4, 4) { name = "female_add_" + i });
+			Engine.Asset("female_v1_" + i, new Texture2D { name = "female_v1_" + i });
+			Engine.Asset("female_add_" + i, new Texture2D { name = "female_add_" + i });
 		}
 		BuildPlayer();
 	}

@@ -30,8 +30,6 @@ namespace UnityEngine {
 	[System.Flags]
 	public enum CollisionFlags {
 		None = 0,
-		CollidedSides = 1,
-		CollidedAbove = 2,
 		CollidedBelow = 4
 	}
 
@@ -110,14 +108,9 @@ namespace UnityEngine {
 	}
 
 	public class Texture : Object {
-		public int width, height;
 	}
 
 	public class Texture2D : Texture {
-		public Texture2D (int width, int height) {
-			this.width = width;
-			this.height = height;
-		}
 	}
 
 	public class Material : Object {

@@ -59,7 +59,6 @@ namespace UnityEngine {
 		}
 
 		public Transform transform { get; }
-		public bool activeSelf => active;
 		public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
 		public void SetActive (bool value) {
@@ -230,7 +229,6 @@ namespace UnityEngine {
 		object wait = Now;
 		int frame;
 		float until;
-		internal bool done;
 
 		internal Coroutine (IEnumerator routine) {
 			stack.Push(routine);
@@ -242,7 +240,6 @@ namespace UnityEngine {
 			switch (wait) {
 			case WaitForSeconds _: return Time.time >= until;
 			case AsyncOperation operation: return operation.isDone;
-			case Coroutine other: return other.done;
 			default: return Time.frameCount > frame;
 			}
 		}
@@ -255,12 +252,12 @@ namespace UnityEngine {
 						stack.Pop();
 						wait = Now;
 						if (stack.Count == 0)
-							return !(done = true);
+							return false;
 						continue;
 					}
 				} catch (Exception e) {
 					Debug.LogError(e);
-					return !(done = true);
+					return false;
 				}
 				wait = stack.Peek().Current;
 				frame = Time.frameCount;

@@ -16,8 +16,7 @@ public class PhotonPlayer {
 public enum PhotonTargets {
 	All,
 	Others,
-	AllBuffered,
-	OthersBuffered
+	AllBuffered
 }
 
 public class PhotonMessageInfo {

@@ -49,8 +49,6 @@ namespace UnityEngine {
 
 	public enum RuntimePlatform {
 		OSXEditor,
-		WindowsEditor,
-		IPhonePlayer,
 		Android,
 		LinuxPlayer
 	}

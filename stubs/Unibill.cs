@@ -7,18 +7,14 @@ using System.Text.Json;
 using UnityEngine;
 
 public enum UnibillState {
-	SUCCESS,
-	SUCCESS_WITH_ERRORS,
-	CRITICAL_ERROR
+	SUCCESS
 }
 
 public class PurchasableItem {
 	public readonly string Id;
-	public readonly string name;
 
-	public PurchasableItem (string id, string name) {
+	public PurchasableItem (string id) {
 		Id = id;
-		this.name = name;
 	}
 }
 
@@ -31,7 +27,7 @@ public static class Unibiller {
 	public static void Initialise () {
 		var inventory = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "unibillInventory.json")));
 		AllPurchasableItems = inventory.RootElement.GetProperty("purchasableItems").EnumerateArray()
-			.Select(item => new PurchasableItem(item.GetProperty("id").GetString(), item.GetProperty("name").GetString())).ToArray();
+			.Select(item => new PurchasableItem(item.GetProperty("id").GetString())).ToArray();
 		onBillerReady?.Invoke(UnibillState.SUCCESS);
 	}
 
