@@ -9,9 +9,10 @@ public static class Program {
 		Application.platform = RuntimePlatform.Android;
 		var player = Game.Play();
 
-		GameObject.FindWithTag("NGUI_JOYSTICK").GetComponent<UIJoystick>().position = new Vector2(0, 1);
+		var joystick = GameObject.FindWithTag("NGUI_JOYSTICK").GetComponent<UIJoystick>();
+		joystick.position = new Vector2(0, 1);
 		Engine.Run(1f);
-		GameObject.FindWithTag("NGUI_JOYSTICK").GetComponent<UIJoystick>().position = new Vector2(0, 0);
+		joystick.position = new Vector2(0, 0);
 		Engine.Run(0.5f);
 		Console.WriteLine("== walked to " + player.transform.position);
 
