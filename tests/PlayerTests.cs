@@ -249,6 +249,14 @@ public class PlayerTests : GameTest {
 		controller.Set_HP(1);
 		Assert.Equal(100f, controller.hp);
 		Assert.Equal(new[] { "Main Camera Awake", "Main Camera Enabled_Eat" }, Probe.seen);
+
+		// Nobody has hit this player: the death still completes.
+		var player = controller.gameObject;
+		controller.Set_HP(-200);
+		Engine.Frame();
+		Assert.True(player == null);
+		Assert.Equal(1, Count("Wolf_Ragdoll(Clone)"));
+		Assert.Equal(1, PlayerPrefs.GetInt("TOTAL_DEATHCOUNT"));
 	}
 
 	[Fact]

@@ -57,8 +57,8 @@ public class RPC_Damage : MonoBehaviour {
 		if(ScenePhotonView.isMine) {
 			// 카메라 그레이 스케일 on
 			((GrayscaleEffect)Camera.main.GetComponent<GrayscaleEffect>()).enabled = true;
-			Debug.Log("damage_dealer: " + damage_dealer.ID);
 			try {
+				Debug.Log("damage_dealer: " + damage_dealer.ID);
 				ScenePhotonView.RPC("Net_KillCount", damage_dealer, player_level);
 			} catch(Exception) {
 			}
