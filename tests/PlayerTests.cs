@@ -237,7 +237,7 @@ public class PlayerTests : GameTest {
 	}
 
 	[Fact]
-	public void Set_HP_refills_on_a_positive_heal_and_damages_through_defence_on_a_negative_one () {
+	public void Set_HP_refills_on_a_positive_heal_damages_through_defence_on_a_negative_one_and_kills_with_no_damage_dealer () {
 		PlayerPrefs.SetInt("STATUS_LEVEL_1", 50);
 		var controller = Controller(Game.Play());
 		Probe.seen.Clear();
