@@ -8,10 +8,11 @@ namespace UnityEngine {
 	}
 
 	// Moves its transform; the ground is the plane y = 0, where a move stops and reports
-	// CollidedBelow.
+	// CollidedBelow (isGrounded).
 	public class CharacterController : Collider {
 		public bool detectCollisions = true;
 		public Vector3 velocity { get; private set; }
+		public bool isGrounded { get; private set; }
 
 		public CollisionFlags Move (Vector3 motion) {
 			var from = transform.position;
@@ -23,6 +24,7 @@ namespace UnityEngine {
 			}
 			transform.position = to;
 			velocity = (to - from) / Time.deltaTime;
+			isGrounded = flags == CollisionFlags.CollidedBelow;
 			return flags;
 		}
 	}

@@ -160,18 +160,22 @@ public class PartsTests : GameTest {
 	}
 
 	[Fact]
-	public void SimpleMove_moves_by_the_axes_facing_relative_and_jumps_up () {
+	public void SimpleMove_moves_by_the_axes_facing_relative_and_jumps_up_and_falls_back () {
 		var mover = new GameObject("Mover");
 		mover.transform.rotation = Quaternion.LookRotation(new Vector3(1, 0, 0));
 		mover.AddComponent<CharacterController>();
 		mover.AddComponent<SimpleMove>();
+		Engine.Frame();
 		Input.axes["Vertical"] = 1;
 		Engine.Run(1f);
 		Assert.Equal(6f, mover.transform.position.x, 3);
 		Assert.Equal(0f, mover.transform.position.z, 3);
 		Input.buttons.Add("Jump");
 		Engine.Frame();
-		Assert.Equal(8f / 60, mover.transform.position.y, 4);
+		Assert.Equal((8f - 20f / 60) / 60, mover.transform.position.y, 4);
+		Input.buttons.Clear();
+		Engine.Run(1f);
+		Assert.Equal(0f, mover.transform.position.y);
 	}
 
 	[Fact]

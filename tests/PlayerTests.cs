@@ -35,7 +35,7 @@ public class PlayerTests : GameTest {
 	}
 
 	[Fact]
-	public void Running_needs_stamina_and_slows_with_hunger () {
+	public void Running_needs_stamina_slows_with_hunger_and_stops_while_eating () {
 		var controller = Controller(Game.Play());
 		controller.hungry = 500;
 		Input.keys.Add("left shift");
@@ -43,6 +43,11 @@ public class PlayerTests : GameTest {
 		Engine.Run(2f);
 		Assert.Equal(CharacterState.Running, controller._characterState);
 		Assert.Equal(5f, controller.GetSpeed(), 3);
+
+		controller._characterState = CharacterState.Eating;
+		Engine.Frame();
+		Assert.Equal(CharacterState.Eating, controller._characterState);
+		Assert.True(controller.GetSpeed() < 5);
 
 		controller.stamina = 0;
 		Engine.Run(2f);

@@ -95,8 +95,8 @@ public class RPC_Damage : MonoBehaviour {
 		if(obj) {
 			PhotonView _photonView = obj.GetComponent<PhotonView>();
 			Debug.Log("ScenePhotonView.owner: " + ScenePhotonView.owner.ID);
-			Debug.Log("_photonView.owner: " + _photonView.owner.ID);
 			if(_photonView) {
+				Debug.Log("_photonView.owner: " + _photonView.owner.ID);
 				ScenePhotonView.RPC("Net_Damage", _photonView.owner, ScenePhotonView.owner, player_damage);
 			}
 

@@ -15,16 +15,19 @@ public class SimpleMove : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Input is turned into world space, so movement follows the object's facing; jump sets upward
-	/// speed only for this frame.
+	/// Input is turned into world space, so movement follows the object's facing. Input and jump are
+	/// read only while grounded; gravity pulls every frame.
 	/// </summary>
 	public virtual void Update () {
 		CharacterController controller = (CharacterController)GetComponent(typeof(CharacterController));
-		moveDirection = new Vector3(Input.GetAxis("Horizontal"), 0, Input.GetAxis("Vertical"));
-		moveDirection = transform.TransformDirection(moveDirection);
-		moveDirection *= speed;
-		if(Input.GetButton("Jump"))
-			moveDirection.y = jumpSpeed;
+		if(controller.isGrounded) {
+			moveDirection = new Vector3(Input.GetAxis("Horizontal"), 0, Input.GetAxis("Vertical"));
+			moveDirection = transform.TransformDirection(moveDirection);
+			moveDirection *= speed;
+			if(Input.GetButton("Jump"))
+				moveDirection.y = jumpSpeed;
+		}
+		moveDirection.y -= gravity * Time.deltaTime;
 		controller.Move(moveDirection * Time.deltaTime);
 	}
 

@@ -279,7 +279,8 @@ public class ThirdPersonController : MonoBehaviour {
 			if(targetDirection != Vector3.zero) {
 				moveDirection = Vector3.RotateTowards(moveDirection, targetDirection, rotateSpeed * Time.deltaTime, 0f);
 				moveDirection = moveDirection.normalized;
-				_characterState = CharacterState.Idle;
+				if(_characterState != CharacterState.Eating)
+					_characterState = CharacterState.Idle;
 			}
 			float curSmooth = speedSmoothing * Time.deltaTime;
 			// Clamped to 1 so diagonal input is not faster.
@@ -300,8 +301,9 @@ public class ThirdPersonController : MonoBehaviour {
 				targetSpeed = 0;
 				_characterState = CharacterState.Attack;
 			} else {
-				// Running needs stamina left plus shift, a second touch, or |v|+|h| above 1.
-				if(stamina > 0 && (Input.GetKey("left shift") || Input.GetKey("right shift") || Input.touchCount > 1 || (Mathf.Abs(v) + Mathf.Abs(h) > 1))) {
+				// Running (not while eating) needs stamina left plus shift, a second touch, or |v|+|h|
+				// above 1.
+				if(_characterState != CharacterState.Eating && stamina > 0 && (Input.GetKey("left shift") || Input.GetKey("right shift") || Input.touchCount > 1 || (Mathf.Abs(v) + Mathf.Abs(h) > 1))) {
 					// Hunger slows running: runSpeed − (1 − hungry/1000)·2. With runSpeed 6,
 					// hungry 500 gives 5 and hungry 0 gives 4.
 					targetSpeed = targetSpeed * (runSpeed - (1 - (hungry / 1000)) * 2);
