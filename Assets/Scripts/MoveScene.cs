@@ -24,7 +24,7 @@ public class MoveScene : MonoBehaviour{
 		yield return new WaitForSeconds (2);
 		if(loading_process)
 		{
-			GameObject _loading_process = Instantiate(loading_process,Vector3.zero,transform.rotation) as GameObject;
+			Instantiate(loading_process,Vector3.zero,transform.rotation);
 
 		}
 		AsyncOperation async = Application.LoadLevelAsync(scene);

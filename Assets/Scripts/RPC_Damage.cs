@@ -56,7 +56,7 @@ public class RPC_Damage : MonoBehaviour {
 		// 데미지 가한 쪽만
 		if(ScenePhotonView.isMine) {
 			// 카메라 그레이 스케일 on
-			((GrayscaleEffect)Camera.main.GetComponent<GrayscaleEffect>()).enabled = true;
+			Camera.main.GetComponent<GrayscaleEffect>().enabled = true;
 			try {
 				Debug.Log("damage_dealer: " + damage_dealer.ID);
 				ScenePhotonView.RPC("Net_KillCount", damage_dealer, player_level);
@@ -128,7 +128,7 @@ public class RPC_Damage : MonoBehaviour {
 		if(ScenePhotonView.isMine) {
 			Debug.Log("Respawn_Player============1");
 			// 카메라 그레이 스케일 off
-			((GrayscaleEffect)Camera.main.GetComponent<GrayscaleEffect>()).enabled = false;
+			Camera.main.GetComponent<GrayscaleEffect>().enabled = false;
 			gameObject.SendMessage("Set_isControllable", true, SendMessageOptions.DontRequireReceiver);
 		}
 		// “Dissolve_Reset” fx 를 각 자식에게 적용
@@ -216,9 +216,7 @@ public class RPC_Damage : MonoBehaviour {
 
 	int GetNeedEx(int level) {
 
-		int n = (int)((level * level) + (level * level * 0.3));
-
-		return n;
+		return (int)((level * level) + (level * level * 0.3));
 	}
 
 	void Show_Kill_Point () {
@@ -235,8 +233,6 @@ public class RPC_Damage : MonoBehaviour {
 
 	int Check_Kill_Point () {
 
-		int _player_exp;
-
 		int _gap_level = death_player_level - player_level;
 
 		Debug.Log("Check_Kill_Point_death_player_level: " + death_player_level);
@@ -247,9 +243,7 @@ public class RPC_Damage : MonoBehaviour {
 			_gap_level = 0;
 		}
 
-		_player_exp = 100 + (_gap_level * 10);
-
-		return _player_exp;
+		return 100 + (_gap_level * 10);
 	}
 	///----------------------------------------------------------
 	// RPC	

@@ -26,7 +26,7 @@ public class Ragdoll_Force : MonoBehaviour {
 		_Master_Join.Create_Player();
 
 		// death image 끄기
-		((GrayscaleEffect)Camera.main.GetComponent<GrayscaleEffect>()).enabled = false;
+		Camera.main.GetComponent<GrayscaleEffect>().enabled = false;
 
 		PhotonNetwork.Destroy(gameObject); 
 

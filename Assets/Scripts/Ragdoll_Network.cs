@@ -28,8 +28,7 @@ public class Ragdoll_Network : MonoBehaviour
 			return;
 		}
 
-		AudioSource NoAudioSource = GetComponent<AudioSource>();
-		DestroyImmediate(NoAudioSource);
+		DestroyImmediate(GetComponent<AudioSource>());
 
         gameObject.layer = LayerMask.NameToLayer("Ragdoll_No_Eat");
 
@@ -56,7 +55,7 @@ public class Ragdoll_Network : MonoBehaviour
 
             // Countdown is 3 s plus 5 s per recorded death, capped at 60 s; e.g. 2 deaths give 13
             // s, 12 deaths give 63 s and are clamped to 60.
-            time_destroy_max = 3f + ((float)PlayerPrefs.GetInt("DEATH_COUNT") * 5f);
+            time_destroy_max = 3f + (PlayerPrefs.GetInt("DEATH_COUNT") * 5f);
 			if( time_destroy_max > 60f )
 			{
 				time_destroy_max = 60f;

@@ -234,12 +234,12 @@ public class ThirdPersonController : MonoBehaviour {
 		level_strength = EncryptedPlayerPrefs.GetInt ("STATUS_LEVEL_3");
 		Debug.Log(("level_attack: " + level_attack));
 		Debug.Log(("level_defence: " + level_defence));
-		damage += (damage * ((float)level_attack * 0.01f));
+		damage += damage * (level_attack * 0.01f);
 		gameObject.SendMessage("Set_Damage", damage, SendMessageOptions.DontRequireReceiver);
 		Debug.Log(("damage: " + damage));
-		attackAnimationSpeed += ((float)level_attack_speed * 0.1f);
+		attackAnimationSpeed += level_attack_speed * 0.1f;
 		PlayerControll_Send_AttackAnimationSpeed();
-		hpmax += (hpmax * (float)level_strength * 0.02f);
+		hpmax += hpmax * level_strength * 0.02f;
 		// Any negative saved level leaves only 1 max HP.
 		if(level_attack < 0 || level_defence < 0 || level_attack_speed < 0 || level_strength < 0)
 			hpmax = 1;
@@ -425,7 +425,7 @@ public class ThirdPersonController : MonoBehaviour {
 	/// True only if the last Move reported contact below.
 	/// </summary>
 	public virtual bool IsGrounded () {
-		return !(((((int)collisionFlags) & ((int)CollisionFlags.CollidedBelow)) == 0));
+		return (collisionFlags & CollisionFlags.CollidedBelow) != 0;
 	}
 
 	public virtual Vector3 GetDirection () {
@@ -459,7 +459,7 @@ public class ThirdPersonController : MonoBehaviour {
 			gameObject.SendMessage("Vibator", 80, SendMessageOptions.DontRequireReceiver);
 		Blood();
 		// Each defence level removes 1%: 20 damage at level 25 becomes 15.
-		damage -= (damage * ((float)level_defence * 0.01f));
+		damage -= damage * (level_defence * 0.01f);
 		if((damage <= 0))
 			damage = (damage * 0.1f);
 		hp -= damage;
@@ -591,19 +591,16 @@ public class ThirdPersonController : MonoBehaviour {
 			return false;
 		}
 		if(eat_enable) {
-			CatchPoint catchPoint;
-			catchPoint = (CatchPoint)eat_animal.transform.root.gameObject.GetComponentInChildren(typeof(CatchPoint));
+			CatchPoint catchPoint = (CatchPoint)eat_animal.transform.root.gameObject.GetComponentInChildren(typeof(CatchPoint));
 			if(!(catchPoint)) {
 				return false;
 			}
-			Component[] rigidbodies;
-			rigidbodies = eat_animal.transform.root.gameObject.GetComponentsInChildren(typeof(Rigidbody));
+			Component[] rigidbodies = eat_animal.transform.root.gameObject.GetComponentsInChildren(typeof(Rigidbody));
 			foreach(Rigidbody rig in rigidbodies) {
 				// Moving off the Animal layer makes the trigger handlers here ignore these parts.
 				rig.gameObject.layer = LayerMask.NameToLayer("Ragdoll_No_Eat");
 			}
-			HingeJoint _target;
-			_target = (HingeJoint)GameObject.FindWithTag("Mouse").GetComponent(typeof(HingeJoint));
+			HingeJoint _target = (HingeJoint)GameObject.FindWithTag("Mouse").GetComponent(typeof(HingeJoint));
 			_target.connectedBody = (Rigidbody)catchPoint.gameObject.GetComponent(typeof(Rigidbody));
 			catch_animal = eat_animal.transform.root.gameObject;
 			catch_animal_flag = true;
@@ -632,8 +629,7 @@ public class ThirdPersonController : MonoBehaviour {
 		Debug.Log(("attack_animation_cur: " + attack_animation_cur));
 		Debug.Log(attackAnimation_a[0].name);
 		_animation.CrossFade(attackAnimation_a[attack_animation_cur].name);
-		int attack_sound_cur;
-		attack_sound_cur = UnityEngine.Random.Range(0, 4);
+		int attack_sound_cur = UnityEngine.Random.Range(0, 4);
 		if(attack_sound_cur >= 4)
 			attack_sound_cur = 3;
 		sound.SetAudioPlay2(attack_sound_cur, false, (int)volume);
