@@ -188,8 +188,8 @@ public class ThirdPersonController : MonoBehaviour {
 				mission = EncryptedPlayerPrefs.GetInt("OPEN_MISSION");
 			select_animal = EncryptedPlayerPrefs.GetInt("SELECT_ANIMAL_CUR");
 			sound = (PlayerSound)GetComponent(typeof(PlayerSound));
-			Debug.Log(("network_flag: " + network_flag));
-			Debug.Log(("GAME_TYPE: " + EncryptedPlayerPrefs.GetInt("GAME_TYPE")));
+			Debug.Log("network_flag: " + network_flag);
+			Debug.Log("GAME_TYPE: " + EncryptedPlayerPrefs.GetInt("GAME_TYPE"));
 			moveDirection = transform.TransformDirection(Vector3.forward);
 			_animation = (Animation)GetComponent(typeof(Animation));
 			// On any platform but the OSX editor, UpdateSmoothedMovementDirection reads this
@@ -203,7 +203,7 @@ public class ThirdPersonController : MonoBehaviour {
 			}
 			// Other colliders no longer collide with this controller; Move still sweeps against
 			// the world.
-			if(((CharacterController)GetComponent(typeof(CharacterController)))) {
+			if(GetComponent(typeof(CharacterController))) {
 				((CharacterController)GetComponent(typeof(CharacterController))).detectCollisions = false;
 			}
 			animal = EncryptedPlayerPrefs.GetInt("PLAYER_ANIMAL");
@@ -212,7 +212,7 @@ public class ThirdPersonController : MonoBehaviour {
 			if(_PhotonView.isMine) {
 				sound.SetAudioPlay2(7, false, (int)volume);
 			}
-			Debug.Log(("===================attackAnimation_a: " + attackAnimation_a.Length));
+			Debug.Log("===================attackAnimation_a: " + attackAnimation_a.Length);
 		}
 	}
 
@@ -232,11 +232,11 @@ public class ThirdPersonController : MonoBehaviour {
 		level_defence = EncryptedPlayerPrefs.GetInt ("STATUS_LEVEL_1");
 		level_attack_speed = EncryptedPlayerPrefs.GetInt ("STATUS_LEVEL_2");
 		level_strength = EncryptedPlayerPrefs.GetInt ("STATUS_LEVEL_3");
-		Debug.Log(("level_attack: " + level_attack));
-		Debug.Log(("level_defence: " + level_defence));
+		Debug.Log("level_attack: " + level_attack);
+		Debug.Log("level_defence: " + level_defence);
 		damage += damage * (level_attack * 0.01f);
 		gameObject.SendMessage("Set_Damage", damage, SendMessageOptions.DontRequireReceiver);
-		Debug.Log(("damage: " + damage));
+		Debug.Log("damage: " + damage);
 		attackAnimationSpeed += level_attack_speed * 0.1f;
 		PlayerControll_Send_AttackAnimationSpeed();
 		hpmax += hpmax * level_strength * 0.02f;
@@ -288,7 +288,7 @@ public class ThirdPersonController : MonoBehaviour {
 			if(water_splash_flag) {
 				water_splash_speed = targetSpeed;
 				// Splash speed counts only while at or below y 0.8.
-				if(!((transform.position.y <= 0.8f))) {
+				if(!(transform.position.y <= 0.8f)) {
 					water_splash_speed = 0;
 				}
 			} else {
@@ -329,7 +329,7 @@ public class ThirdPersonController : MonoBehaviour {
 	/// </summary>
 	public virtual void ApplyGravity () {
 		if(isControllable) {
-			if((jumping && !jumpingReachedApex && verticalSpeed <= 0.0f)) {
+			if(jumping && !jumpingReachedApex && verticalSpeed <= 0.0f) {
 				jumpingReachedApex = true;
 				SendMessage("DidJumpReachApex", SendMessageOptions.DontRequireReceiver);
 			}
@@ -343,7 +343,7 @@ public class ThirdPersonController : MonoBehaviour {
 
 	public virtual float CalculateJumpVerticalSpeed (float targetJumpHeight) {
 		// v = √(2gh); height 0.5 and gravity 20 give √20 ≈ 4.47.
-		return Mathf.Sqrt((2f * targetJumpHeight * gravity));
+		return Mathf.Sqrt(2f * targetJumpHeight * gravity);
 	}
 
 	public virtual void DidJump () {
@@ -375,7 +375,7 @@ public class ThirdPersonController : MonoBehaviour {
 				_animation[attackAnimation_a[attack_animation_cur].name].speed = attackAnimationSpeed;
 				// The hit lands once per attack, when clip time reaches length/attack_time; with
 				// attack_time 2 that is halfway. Clearing attackEffect_flag prevents a second hit.
-				if((attackEffect_flag && ((animation[attackAnimation_a[attack_animation_cur].name].time) >= (((animation[attackAnimation_a[attack_animation_cur].name].length) / attack_time))))) {
+				if(attackEffect_flag && animation[attackAnimation_a[attack_animation_cur].name].time >= animation[attackAnimation_a[attack_animation_cur].name].length / attack_time) {
 					if(attackAnimal) {
 						// Y is zeroed so the LookRotation below stays level.
 						moveDirection = attackAnimal.transform.position - transform.position;
@@ -386,7 +386,7 @@ public class ThirdPersonController : MonoBehaviour {
 						gameObject.SendMessage("Send_Damage", attackAnimal.gameObject);
 				}
 				// The attack ends at clip end or when no animation plays.
-				if((((animation[attackAnimation_a[attack_animation_cur].name].time) >= (animation[attackAnimation_a[attack_animation_cur].name].length)) || !(_animation.isPlaying)))
+				if(animation[attackAnimation_a[attack_animation_cur].name].time >= animation[attackAnimation_a[attack_animation_cur].name].length || !_animation.isPlaying)
 					AttackOFF();
 			} else {
 				// Speeds under about 0.32 (√0.1) count as standing and reset to Idle.
@@ -433,7 +433,7 @@ public class ThirdPersonController : MonoBehaviour {
 	}
 
 	public virtual bool IsGroundedWithTimeout () {
-		return (((lastGroundedTime + groundedTimeout)) > Time.time);
+		return lastGroundedTime + groundedTimeout > Time.time;
 	}
 
 	public virtual void Reset () {
@@ -441,35 +441,35 @@ public class ThirdPersonController : MonoBehaviour {
 	}
 
 	public virtual void Blood () {
-		Instantiate(BloodEffect, transform.position + ((Vector3.up) * 1.5f), transform.rotation);
-		Instantiate(BloodEffect2, transform.position + ((Vector3.up) * 1.5f), transform.rotation);
+		Instantiate(BloodEffect, transform.position + Vector3.up * 1.5f, transform.rotation);
+		Instantiate(BloodEffect2, transform.position + Vector3.up * 1.5f, transform.rotation);
 	}
 
 	/// <summary>
 	/// Ignored when uncontrollable or dead, so death is handled once.
 	/// </summary>
 	public virtual void Damage (float damage) {
-		Debug.Log(("isControllable: " + isControllable));
+		Debug.Log("isControllable: " + isControllable);
 		if(isControllable == false)
 			return;
-		if((_characterState == CharacterState.Death))
+		if(_characterState == CharacterState.Death)
 			return;
-		Debug.Log(("Damage: " + damage));
+		Debug.Log("Damage: " + damage);
 		if(Application.platform == RuntimePlatform.Android)
 			gameObject.SendMessage("Vibator", 80, SendMessageOptions.DontRequireReceiver);
 		Blood();
 		// Each defence level removes 1%: 20 damage at level 25 becomes 15.
 		damage -= damage * (level_defence * 0.01f);
-		if((damage <= 0))
-			damage = (damage * 0.1f);
+		if(damage <= 0)
+			damage = damage * 0.1f;
 		hp -= damage;
-		if((hp > hpmax))
+		if(hp > hpmax)
 			hp = 0;
-		if((hp <= 0))
+		if(hp <= 0)
 			hp = 0;
 		// On death, control turns off, the death count is saved and Set_Death is broadcast; later
 		// Damage calls return early.
-		if((hp <= 0)) {
+		if(hp <= 0) {
 			Debug.Log("Death========================================");
 			isControllable = false;
 			EncryptedPlayerPrefs.SetInt("DEATH_COUNT", (EncryptedPlayerPrefs.GetInt("DEATH_COUNT") + 1));
@@ -488,25 +488,25 @@ public class ThirdPersonController : MonoBehaviour {
 	/// </summary>
 	public virtual void Hunting (Collider other) {
 		string name = other.transform.root.name;
-		if(((((((name == "Chicken") || (name == "Chicken_Black")) || (name == "Chicken_BW")) || (name == "Chicken_TwoTone")) || (name == "Chicken_WHITE")))) {
+		if(name == "Chicken" || name == "Chicken_Black" || name == "Chicken_BW" || name == "Chicken_TwoTone" || name == "Chicken_WHITE") {
 			hungry += 15;
-		} else if(((name == "Rabbit_Brown") || (name == "Rabbit_White"))) {
+		} else if(name == "Rabbit_Brown" || name == "Rabbit_White") {
 			hungry += 30;
-		} else if((name == "Boar")) {
+		} else if(name == "Boar") {
 			hungry += 45;
-		} else if((name == "Sheep")) {
+		} else if(name == "Sheep") {
 			hungry += 60;
-		} else if((name == "Stag")) {
+		} else if(name == "Stag") {
 			hungry += 75;
-		} else if((name == "Horse")) {
+		} else if(name == "Horse") {
 			hungry += 90;
-		} else if((name == "Cow")) {
+		} else if(name == "Cow") {
 			hungry += 90;
 		}
-		if((hungry > 1000))
+		if(hungry > 1000)
 			hungry = 1000;
 		hp += 10;
-		if((hp > hpmax))
+		if(hp > hpmax)
 			hp = hpmax;
 	}
 
@@ -516,24 +516,24 @@ public class ThirdPersonController : MonoBehaviour {
 	public virtual void OnTriggerEnter (Collider other) {
 		// Takes the first Animal-layer collider not under an OurWolf root as target; a held target
 		// is kept.
-		if((((LayerMask.LayerToName(other.gameObject.layer) == "Animal") && (other.transform.root.tag != "OurWolf")) && ((!(attackAnimal_flag) && ((attackAnimal == null)))))) {
+		if(LayerMask.LayerToName(other.gameObject.layer) == "Animal" && other.transform.root.tag != "OurWolf" && !attackAnimal_flag && attackAnimal == null) {
 			attackAnimal_flag = true;
 			attackAnimal = other;
 		}
 	}
 
 	public virtual void OnTriggerStay (Collider other) {
-		if(((LayerMask.LayerToName(other.gameObject.layer) == "Animal") && (other.transform.root.tag != "OurWolf"))) {
+		if(LayerMask.LayerToName(other.gameObject.layer) == "Animal" && other.transform.root.tag != "OurWolf") {
 			// The nearby prey list holds each root once.
 			Add_AttackAnimals(other.transform.root.gameObject);
-			if((!(attackAnimal_flag) && ((attackAnimal == null)))) {
+			if(!attackAnimal_flag && attackAnimal == null) {
 				attackAnimal_flag = true;
 				attackAnimal = other;
 			} else {
-				if((attackAnimal_flag && eat_enable))
+				if(attackAnimal_flag && eat_enable)
 					TriggerExit();
 				// A destroyed target compares equal to null, so the stale flag is cleared here.
-				if((attackAnimal_flag && ((attackAnimal == null))))
+				if(attackAnimal_flag && attackAnimal == null)
 					_TriggerExit();
 			}
 		}
@@ -592,7 +592,7 @@ public class ThirdPersonController : MonoBehaviour {
 		}
 		if(eat_enable) {
 			CatchPoint catchPoint = (CatchPoint)eat_animal.transform.root.gameObject.GetComponentInChildren(typeof(CatchPoint));
-			if(!(catchPoint)) {
+			if(!catchPoint) {
 				return false;
 			}
 			Component[] rigidbodies = eat_animal.transform.root.gameObject.GetComponentsInChildren(typeof(Rigidbody));
@@ -615,18 +615,18 @@ public class ThirdPersonController : MonoBehaviour {
 	/// </summary>
 	public virtual void AttackON () {
 		float volume = 0.8f;
-		Debug.Log(("AttackON: " + attack_flag));
-		Debug.Log(("_characterState: " + _characterState));
-		if((attack_flag))
+		Debug.Log("AttackON: " + attack_flag);
+		Debug.Log("_characterState: " + _characterState);
+		if(attack_flag)
 			return;
-		if((_characterState == CharacterState.Death))
+		if(_characterState == CharacterState.Death)
 			return;
 		attack_flag = true;
 		attackEffect_flag = true;
 		_characterState = CharacterState.Attack;
 		// The upper bound is exclusive, so the index is 0..Length−1; the array must not be empty.
 		attack_animation_cur = UnityEngine.Random.RandomRange(0, attackAnimation_a.Length);
-		Debug.Log(("attack_animation_cur: " + attack_animation_cur));
+		Debug.Log("attack_animation_cur: " + attack_animation_cur);
 		Debug.Log(attackAnimation_a[0].name);
 		_animation.CrossFade(attackAnimation_a[attack_animation_cur].name);
 		int attack_sound_cur = UnityEngine.Random.Range(0, 4);
@@ -648,12 +648,12 @@ public class ThirdPersonController : MonoBehaviour {
 	/// nothing.
 	/// </summary>
 	public virtual void Set_HP (float heal) {
-		Debug.Log(("heal: " + heal));
-		if((heal > 0))
+		Debug.Log("heal: " + heal);
+		if(heal > 0)
 			hp = hpmax;
-		else if((heal < 0))
+		else if(heal < 0)
 			Damage(-heal);
-		if((heal > 0)) {
+		if(heal > 0) {
 			Camera.mainCamera.SendMessage("Enabled_Eat", SendMessageOptions.DontRequireReceiver);
 		}
 	}
@@ -665,15 +665,15 @@ public class ThirdPersonController : MonoBehaviour {
 	public virtual void Set_AutoHP () {
 		if(isControllable == false)
 			return;
-		if(((_characterState == CharacterState.Death) || (_characterState == CharacterState.Attack)))
+		if(_characterState == CharacterState.Death || _characterState == CharacterState.Attack)
 			return;
-		if((hp >= hpmax))
+		if(hp >= hpmax)
 			return;
 		autoHP_deltaTime += Time.deltaTime;
-		if((autoHP_deltaTime >= autoHp_Time)) {
+		if(autoHP_deltaTime >= autoHp_Time) {
 			autoHP_deltaTime = 0;
 			hp += autoHP;
-			if((hp > hpmax))
+			if(hp > hpmax)
 				hp = hpmax;
 		}
 	}
@@ -700,7 +700,7 @@ public class ThirdPersonController : MonoBehaviour {
 		Vector3 relative = transform.InverseTransformPoint(targetPos);
 		// Signed yaw to targetPos in degrees (57.29578 = 180/π); positive means the target is to
 		// the right.
-		return ((Mathf.Atan2(relative.x, relative.z)) * 57.29578f);
+		return Mathf.Atan2(relative.x, relative.z) * 57.29578f;
 	}
 
 	public virtual void SetRun_Walk () {
@@ -711,7 +711,7 @@ public class ThirdPersonController : MonoBehaviour {
 	}
 
 	public virtual void Set_isControllable (bool flag) {
-		Debug.Log(("Set_isControllable: " + flag));
+		Debug.Log("Set_isControllable: " + flag);
 		isControllable = flag;
 	}
 
