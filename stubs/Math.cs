@@ -128,6 +128,7 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public const float Deg2Rad = (float)(Math.PI / 180);
+		public const float Rad2Deg = (float)(180 / Math.PI);
 		public static float Min (float a, float b) => Math.Min(a, b);
 		public static float Abs (float f) => Math.Abs(f);
 		public static float Sqrt (float f) => (float)Math.Sqrt(f);

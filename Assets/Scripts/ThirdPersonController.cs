@@ -698,9 +698,8 @@ public class ThirdPersonController : MonoBehaviour {
 
 	public virtual float RotateTowardsPosition (Vector3 targetPos, float rotateSpeed) {
 		Vector3 relative = transform.InverseTransformPoint(targetPos);
-		// Signed yaw to targetPos in degrees (57.29578 = 180/π); positive means the target is to
-		// the right.
-		return Mathf.Atan2(relative.x, relative.z) * 57.29578f;
+		// Signed yaw to targetPos in degrees; positive means the target is to the right.
+		return Mathf.Atan2(relative.x, relative.z) * Mathf.Rad2Deg;
 	}
 
 	public virtual void SetRun_Walk () {
