@@ -36,12 +36,12 @@ public class Ragdoll_Player : MonoBehaviour
     [RPC]
     void Set_Ragdoll_Texture(int playerID,int texture)
     {
-        PhotonView[] go = FindObjectsOfType(typeof(PhotonView)) as PhotonView[];
-        for (int i = 0; i < go.Length; i++)
+        PhotonView[] views = FindObjectsOfType(typeof(PhotonView)) as PhotonView[];
+        for (int i = 0; i < views.Length; i++)
         {
-            if (go[i].ownerId == playerID)
+            if (views[i].ownerId == playerID)
             {
-                go[i].BroadcastMessage("Set_ChangeTexture", texture, SendMessageOptions.DontRequireReceiver);
+                views[i].BroadcastMessage("Set_ChangeTexture", texture, SendMessageOptions.DontRequireReceiver);
             }
         }
     }
